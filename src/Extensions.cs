@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Extensions {
@@ -20,6 +21,17 @@ public static class Extensions {
     }
     // Null when nothing in the hierarchy matches.
     return null;
+  }
+
+  /// <summary>
+  /// The direct children, in order.
+  /// </summary>
+  public static List<Transform> GetChildren(this Transform target) {
+    List<Transform> children = new List<Transform>();
+    for (int i = 0; i < target.childCount; ++i) {
+      children.Add(target.GetChild(i));
+    }
+    return children;
   }
 
   /// <summary>

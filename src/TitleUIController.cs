@@ -1,6 +1,4 @@
 using UnityEngine;
-using CUL.TransitionSystem;
-using Lordatec;
 using CUL;
 using CUL.UI;
 

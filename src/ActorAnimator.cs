@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ActorAnimator : MonoBehaviour {
+	public void Play(string state) {
+		GetComponent<Animator>().Play(state);
+	}
+}

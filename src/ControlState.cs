@@ -1,0 +1,5 @@
+public class ControlState {
+	public bool Accelerate;
+	public bool Left;
+	public bool Right;
+}
