@@ -32,7 +32,9 @@ public class RenderRigManager : MonoBehaviour {
 	/// running one.
 	/// </summary>
 	public void CameraShake(float magnitude, float time) {
-		StopCoroutine(shakeCo);
+		if (shakeCo != null) {
+			StopCoroutine(shakeCo);
+		}
 
 		shakeCo = StartCoroutine(Shake(magnitude, time));
 	}

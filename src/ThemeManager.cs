@@ -56,7 +56,9 @@ public class ThemeManager : MonoBehaviour {
 	/// Time 0 sets the theme at once; a new lerp replaces a running one.
 	/// </summary>
 	public void LerpToTheme(ThemeDefinition theme, float time) {
-		StopCoroutine(lerpCo);
+		if (lerpCo != null) {
+			StopCoroutine(lerpCo);
+		}
 
 		if (time <= 0) {
 			SetTheme(theme);

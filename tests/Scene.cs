@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
@@ -16,8 +17,12 @@ public abstract class Scene {
 
 	protected Scene() {
 		Host.Clear();
+		Host.SetScreen(1280, 720);
+		Host.SetPlatform(RuntimePlatform.LinuxPlayer);
 		PlayerPrefs.DeleteAll();
 		GameManager.isArabic = false;
+		MasterAudio.MasterVolumeLevel = MasterAudio.PlaylistMasterVolume = 1;
+		SRDebugger.Internal.BugReportScreenshotUtil.ScreenshotData = null;
 		foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);

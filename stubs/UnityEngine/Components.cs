@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
 		public Vector2 GetTextureScale(string name) { return scales.TryGetValue(name, out Vector2 v) ? v : new Vector2(1, 1); }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
 	}
 
 	public class Renderer : Component {
@@ -90,7 +89,7 @@ namespace UnityEngine {
 
 	public class CanvasGroup : Component {
 		public float alpha = 1;
-		public bool blocksRaycasts = true, interactable = true;
+		public bool blocksRaycasts = true;
 	}
 
 	public class Animator : Behaviour {

@@ -44,7 +44,7 @@ namespace UnityEngine {
 			Object.pendingDestroy.Clear();
 			Coroutine.running.Clear();
 			Input.down.Clear();
-			Time.time = Time.unscaledTime = 0;
+			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 		}

@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum Space { World, Self }
+	public enum Space { World }
 
 	public class Transform : Component {
 		internal readonly List<Transform> children = new List<Transform>();
@@ -60,7 +60,7 @@ namespace UnityEngine {
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo) {
-			position += relativeTo == Space.World ? translation : rotation * translation;
+			position += translation;
 		}
 
 		public void Rotate(float x, float y, float z) {
