@@ -13,12 +13,12 @@ using static SRDebugger.Internal.BugReportScreenshotUtil;
 using Random = UnityEngine.Random;
 
 public class EffectTests : Scene {
-	static GameObject Go(string n, Transform p = null, params Type[] t) { var g = new GameObject(n, t); g.transform.parent = p; return g; }
-	static GameObject Pre(params Type[] t) { var h = Go("H"); h.SetActive(false); return Go("P", h.transform, t); }
-	static GameObject Player(params Type[] t) { var p = Go("Pl", null, t); Make<GameManager>(g => g.player = p); return p; }
+	static GameObject NewObject(string n, Transform p = null, params Type[] t) { var g = new GameObject(n, t); g.transform.parent = p; return g; }
+	static GameObject Prefab(params Type[] t) { var h = NewObject("H"); h.SetActive(false); return NewObject("P", h.transform, t); }
+	static GameObject Player(params Type[] t) { var p = NewObject("Pl", null, t); Make<GameManager>(g => g.player = p); return p; }
 	static T Get<T>(Component c) where T : class => c.GetComponent<T>();
 	static (int, int) Png(byte[] b) => (b[18] << 8 | b[19], b[22] << 8 | b[23]);
-	static string S(string k) => GameManager.GetString(k, true);
+	static string Text(string k) => GameManager.GetString(k, true);
 
 	[Fact]
 	public void AnimateScale_SwingsAroundTheOriginalAndRestoresIt() {
@@ -34,7 +34,7 @@ public class EffectTests : Scene {
 	[Fact] public void TutorialExit_PlacedSpinsPulsesKeptNear() {
 		Transform p = Player().transform;
 		p.rotation = Quaternion.Euler(0, 0, 180);
-		var e = Make<TutorialExit>(x => { x.navShockwave = Pre(); x.shockwaveFrequency = .5f; Go("S", x.transform, typeof(Rigidbody2D)); });
+		var e = Make<TutorialExit>(x => { x.navShockwave = Prefab(); x.shockwaveFrequency = .5f; NewObject("S", x.transform, typeof(Rigidbody2D)); });
 		Frame(.1f); e.Trigger();
 		Vector3 d = e.transform.position;
 		Equal(150, d.magnitude, 3);
@@ -49,10 +49,10 @@ public class EffectTests : Scene {
 
 	[Fact] public void WormHole_TeleportsOnce() {
 		GameObject p = Player(typeof(Racer), typeof(InputHandler), typeof(Rigidbody2D), typeof(Collider2D));
-		Make<CUL.UI.UINavigationController>(n => { n.firstView = "RacingUI"; Go("RacingUI", n.transform, typeof(RacingUIController), typeof(CanvasGroup)); });
-		var t = Go("T");
+		Make<CUL.UI.UINavigationController>(n => { n.firstView = "RacingUI"; NewObject("RacingUI", n.transform, typeof(RacingUIController), typeof(CanvasGroup)); });
+		var t = NewObject("T");
 		t.transform.position = new Vector3(5, 6);
-		var w = Make<WormHole>(x => { x.teleportTarget = t; x.navShockwave = Pre(); x.PS = Go("PS", null, typeof(FollowRacer)); });
+		var w = Make<WormHole>(x => { x.teleportTarget = t; x.navShockwave = Prefab(); x.PS = NewObject("PS", null, typeof(FollowRacer)); });
 		ControlState c = p.GetComponent<Racer>().controls;
 		w.OnTriggerEnter2D(p.GetComponent<Collider2D>());
 		p.GetComponent<InputHandler>().LeftPressed(false);
@@ -72,14 +72,14 @@ public class EffectTests : Scene {
 		Player(typeof(Rigidbody2D));
 		Make<RenderRigManager>(r => r.cameraTransform = r.transform);
 		Make<ChallengeManager>();
-		Make<LevelManager>(l => l.levels = new List<GameObject> { Go("L") });
+		Make<LevelManager>(l => l.levels = new List<GameObject> { NewObject("L") });
 		Lock k = Make<Lock>(l => {
 			l.gameObject.AddComponent<ParticleSystem>();
 			l.col = l.gameObject.AddComponent<Collider2D>();
-			l.lockLine = Go("L", l.transform, typeof(EdgeCollider2D), typeof(LineRenderer), typeof(LockLineFlicker));
+			l.lockLine = NewObject("L", l.transform, typeof(EdgeCollider2D), typeof(LineRenderer), typeof(LockLineFlicker));
 			l.lockLine.transform.localScale = new Vector3(10, 1);
-			l.lockIcon = Go("I", l.transform, typeof(MeshRenderer));
-			var f = Pre(typeof(MeshRenderer), typeof(LockLineFragment)).GetComponent<LockLineFragment>();
+			l.lockIcon = NewObject("I", l.transform, typeof(MeshRenderer));
+			var f = Prefab(typeof(MeshRenderer), typeof(LockLineFragment)).GetComponent<LockLineFragment>();
 			f.fade = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 			f.pushVel = Vector3.one; f.rotSpeed = 90;
 			l.lockLineFragment = f.gameObject;
@@ -108,29 +108,29 @@ public class EffectTests : Scene {
 	[Fact] public void HackQuiz_RunsPausedAndAsksAgainOnAWrongAnswer() {
 		Make<GameManager>();
 		CutsceneManager c = Make<CutsceneManager>(x => {
-			x.view = Go("V");
+			x.view = NewObject("V");
 			x.text = Make<TextMeshProUGUI>();
 			x.answers = Enumerable.Range(0, 3).Select(_ => Make<TextMeshProUGUI>()).ToList();
 		});
 		void Answer(string a) { c.Answer(c.answers.FindIndex(x => x.text == a)); Run(.1f); }
 		Make<RunRogueHack>().gameObject.SendMessage("Trigger");
-		Equal(S("Escape_HackIntro"), c.text.text);
+		Equal(Text("Escape_HackIntro"), c.text.text);
 		c.Continue(); Run(.1f);
 		for (int q = 1; q <= 9; q++) {
-			string[] s = S("Quiz_" + q).Split('|');
+			string[] s = Text("Quiz_" + q).Split('|');
 			Equal(s[0], c.text.text);
 			Answer(s[q % 2 + 2]);
 			Equal(s[0], c.text.text);
 			Answer(s[1]);
 		}
-		Equal(S("Escape_HackOutro"), c.text.text);
+		Equal(Text("Escape_HackOutro"), c.text.text);
 		Equal(0, Time.timeScale);
 		c.Continue(); Run(.1f);
 		Equal(1, Time.timeScale);
 	}
 
 	[Fact] public void Shake_SettlesBack() {
-		Transform cam = Go("C").transform;
+		Transform cam = NewObject("C").transform;
 		cam.localPosition = new Vector3(0, 0, -10);
 		Make<RenderRigManager>(r => r.cameraTransform = cam);
 		Random.InitState(7);
@@ -145,10 +145,10 @@ public class EffectTests : Scene {
 	}
 
 	[Fact] public void Dummies_SpawnBehind() {
-		Transform tr = Go("T").transform, p = Player(typeof(Rigidbody2D)).transform;
+		Transform tr = NewObject("T").transform, p = Player(typeof(Rigidbody2D)).transform;
 		p.parent = tr;
 		p.rotation = Quaternion.Euler(0, 0, 90);
-		Make<DummySpawner>(d => { d.prefab = Pre(typeof(Rigidbody2D)); d.count = 3; d.spawnDelay = .5f; }).gameObject.SendMessage("Trigger");
+		Make<DummySpawner>(d => { d.prefab = Prefab(typeof(Rigidbody2D)); d.count = 3; d.spawnDelay = .5f; }).gameObject.SendMessage("Trigger");
 		Rigidbody2D d = Get<Rigidbody2D>(tr.GetChild(1));
 		Equal(80, d.transform.position.x, 3);
 		Get<Rigidbody2D>(p).velocity = new Vector2(1, 2);
@@ -159,7 +159,7 @@ public class EffectTests : Scene {
 	}
 
 	[Fact] public void Wall_FlickersThenGoes() {
-		var w = Make<CollapseWall>(c => { c.gameObject.AddComponent<Rigidbody2D>(); c.initialVelocity = 30; Go("E", c.transform, typeof(EdgeCollider2D)); Go("R", c.transform, typeof(MeshRenderer)); });
+		var w = Make<CollapseWall>(c => { c.gameObject.AddComponent<Rigidbody2D>(); c.initialVelocity = 30; NewObject("E", c.transform, typeof(EdgeCollider2D)); NewObject("R", c.transform, typeof(MeshRenderer)); });
 		Equal(30, Get<Rigidbody2D>(w).angularVelocity);
 		False(Get<EdgeCollider2D>(w.transform.GetChild(0)).enabled);
 		InRange(Get<Rigidbody2D>(Make<CollapseWall>(c => { c.gameObject.AddComponent<Rigidbody2D>(); c.randomVelocity = true; c.initialVelocity = 500; })).angularVelocity, -90, 90);
@@ -202,7 +202,7 @@ public class EffectTests : Scene {
 	}
 
 	[Fact] public void Spawner_Spawns() {
-		var s = Make<AutoSpawner>(a => { a.spawnPrefab = Pre(); a.frequency = .5f; a.transform.position = new Vector3(3, 4); });
+		var s = Make<AutoSpawner>(a => { a.spawnPrefab = Prefab(); a.frequency = .5f; a.transform.position = new Vector3(3, 4); });
 		Run(.45f); Equal(1, s.transform.childCount);
 		Run(.6f); Equal(3, s.transform.childCount);
 		Equal(new Vector3(3, 4), s.transform.GetChild(2).position);
@@ -275,7 +275,7 @@ public class EffectTests : Scene {
 	}
 
 	[Fact] public void Benchmark_SpiralAndReset() {
-		var b = Make<BenchmarkTrail>(t => { t.trailPrefab = Pre(); t.steps = 10; t.stepRotation = 90; });
+		var b = Make<BenchmarkTrail>(t => { t.trailPrefab = Prefab(); t.steps = 10; t.stepRotation = 90; });
 		Run(1 / 6f); Equal(-11, b.transform.position.x, 3);
 		False(b.YaDone()); Frame(.1f); True(b.YaDone());
 		var r = Make<RectRotator>(x => x.transform.localRotation = Quaternion.Euler(0, 0, 10));
@@ -287,7 +287,7 @@ public class EffectTests : Scene {
 	}
 
 	[Fact] public void Extensions_AsTheGameUsesThem() {
-		Transform r = Go("R").transform, b = Go("B", Go("A", r).transform).transform;
+		Transform r = NewObject("R").transform, b = NewObject("B", NewObject("A", r).transform).transform;
 		Same(b, r.FindInHierarchy("B"));
 		b.SetX(1); b.SetY(2); b.SetZ(3);
 		Equal(new Vector3(1, 2, 3), b.position);

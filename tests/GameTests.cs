@@ -6,9 +6,9 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using E = TextBoxController.Expressions;
-using TA = TMPro.TextAlignmentOptions;
-using BT = AudioToggleButton.ButtonType;
+using Expression = TextBoxController.Expressions;
+using Align = TMPro.TextAlignmentOptions;
+using SoundType = AudioToggleButton.ButtonType;
 
 public class GameTests : Scene {
 	GameObject player, level;
@@ -16,22 +16,22 @@ public class GameTests : Scene {
 	RacingUIController ui;
 	TurnButton left, right;
 	TextBoxController box;
-	ControlState C => player.GetComponent<Racer>().controls;
+	ControlState Controls => player.GetComponent<Racer>().controls;
 	UINavigationController Nav => UINavigationController.Instance;
 	const string Legend = "Keep racing and you'll be a legend.";
 
-	static GameObject Off(params System.Type[] t) { var g = new GameObject("", t); g.SetActive(false); return g; }
+	static GameObject Inactive(params System.Type[] t) { var g = new GameObject("", t); g.SetActive(false); return g; }
 
 	static TextBoxController Box() {
-		var b = Off(typeof(RectTransform)).AddComponent<TextBoxController>();
+		var b = Inactive(typeof(RectTransform)).AddComponent<TextBoxController>();
 		b.textBox = new GameObject("", typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
 		b.textBox.transform.parent = b.transform;
 		b.actor = Make<ActorAnimator>(a => a.gameObject.AddComponent<Animator>());
 		b.pulse = Make<FeedbackPulse>();
 		b.pulse2 = Make<FeedbackPulse>();
 		b.appearSound = "pop";
-		b.dialogue = new() { new() { key = "TextBox_Welcome", expression = E.Smile }, new() { key = "TextBox_Again", expression = E.Meh },
-			new() { key = "TextBox_Legend", expression = E.Surprise } };
+		b.dialogue = new() { new() { key = "TextBox_Welcome", expression = Expression.Smile }, new() { key = "TextBox_Again", expression = Expression.Meh },
+			new() { key = "TextBox_Legend", expression = Expression.Surprise } };
 		b.dialogueRemap = new() { 2, 0, 1 };
 		b.anchors = Enumerable.Range(0, 3).Select(i => (RectTransform)new GameObject("", typeof(RectTransform)).transform).ToList();
 		b.gameObject.SetActive(true);
@@ -44,17 +44,17 @@ public class GameTests : Scene {
 		PlayerPrefs.SetInt("sessions", 2);
 		Make<PlayerData>();
 		player = new GameObject("", typeof(Racer), typeof(InputHandler), typeof(Rigidbody2D));
-		player.GetComponent<Racer>().spawnBurstPrefab = Off();
+		player.GetComponent<Racer>().spawnBurstPrefab = Inactive();
 		Make<GameManager>(g => g.player = player);
 		Make<ChallengeManager>(); Make<ThemeManager>();
 		Make<RenderRigManager>(r => r.cameraTransform = r.transform);
-		Make<CutsceneManager>(c => { c.view = Off(); c.text = Make<TextMeshProUGUI>(); c.answers = new(); });
-		level = Off();
-		Make<LevelManager>(l => l.levels = new() { level, Off() });
+		Make<CutsceneManager>(c => { c.view = Inactive(); c.text = Make<TextMeshProUGUI>(); c.answers = new(); });
+		level = Inactive();
+		Make<LevelManager>(l => l.levels = new() { level, Inactive() });
 		box = Box();
 		T View<T>(Component n, string name, System.Action<T> s = null) where T : Component { T v = Make(s, n.transform); v.name = name; return v; }
 		TurnButton Turn(TurnButton.Control c) => Make<TurnButton>(b => { b.visual = Make<CanvasGroup>().gameObject; b.control = c; }, ui.transform);
-		RacingUIController.TutorialPrompt Prompt() => new() { root = Off(), highlight = Off(), progress = Make<Image>(), label = Make<TextMeshProUGUI>(), labelKey = "" };
+		RacingUIController.TutorialPrompt Prompt() => new() { root = Inactive(), highlight = Inactive(), progress = Make<Image>(), label = Make<TextMeshProUGUI>(), labelKey = "" };
 		Make<UINavigationController>(n => {
 			n.firstView = "TitleUI";
 			title = View<TitleUIController>(n, "TitleUI", t => { t.buttons = new GameObject(); t.anim = t.gameObject.AddComponent<Animator>(); t.anim.enabled = false; t.textBoxController = box; });
@@ -69,16 +69,16 @@ public class GameTests : Scene {
 	}
 
 	TutorialLogic Tutorial() => Make<TutorialLogic>(t => {
-		t.exit = Make<TutorialExit>(e => { e.navShockwave = Off(); new GameObject("", typeof(Rigidbody2D)).transform.parent = e.transform; }, level.transform).gameObject;
+		t.exit = Make<TutorialExit>(e => { e.navShockwave = Inactive(); new GameObject("", typeof(Rigidbody2D)).transform.parent = e.transform; }, level.transform).gameObject;
 		t.FXMaterialise = Make<MeshRenderer>().gameObject;
 		t.ps = new GameObject();
 		t.ct = t.gameObject.AddComponent<CutsceneTrigger>();
 	}, level.transform);
 
-	static AudioToggleButton Toggle(BT type) => Make<AudioToggleButton>(a => {
+	static AudioToggleButton Toggle(SoundType type) => Make<AudioToggleButton>(a => {
 		a.buttonType = type;
 		var t = a.gameObject.AddComponent<ToggleButton>();
-		t.onGraphic = Off(); t.offGraphic = Off();
+		t.onGraphic = Inactive(); t.offGraphic = Inactive();
 	});
 
 	static bool On(AudioToggleButton a) => a.GetComponent<ToggleButton>().onGraphic.activeSelf;
@@ -145,19 +145,19 @@ public class GameTests : Scene {
 
 	[Fact]
 	public void ArabicText() {
-		var t = Make<ArabicTextWizard>(w => w.gameObject.AddComponent<TextMeshProUGUI>().alignment = TA.Left).GetComponent<TextMeshProUGUI>();
+		var t = Make<ArabicTextWizard>(w => w.gameObject.AddComponent<TextMeshProUGUI>().alignment = Align.Left).GetComponent<TextMeshProUGUI>();
 		GameManager.SetLanguage("ar");
-		Assert.Equal(TA.Right, t.alignment);
+		Assert.Equal(Align.Right, t.alignment);
 		Assert.True(t.isRightToLeftText);
 		GameManager.SetLanguage("en");
-		Assert.Equal(TA.Left, t.alignment);
+		Assert.Equal(Align.Left, t.alignment);
 		Assert.False(t.isRightToLeftText);
 	}
 
 	[Fact]
 	public void SoundToggles() {
 		Game();
-		var b = Toggle(BT.SFX);
+		var b = Toggle(SoundType.SFX);
 		Host.Frame(1 / 60f);
 		Assert.True(On(b));
 		b.Toggle();
@@ -174,15 +174,15 @@ public class GameTests : Scene {
 		Game();
 		title.StartGameCallback();
 		left.OnPointerDown(null);
-		Assert.True(C.Left && C.Accelerate && !C.Right);
+		Assert.True(Controls.Left && Controls.Accelerate && !Controls.Right);
 		Assert.Equal(1, Alpha(left));
 		right.OnPointerEnter(null);
-		Assert.True(C.Right);
+		Assert.True(Controls.Right);
 		left.OnPointerUp(null);
-		Assert.False(C.Left);
+		Assert.False(Controls.Left);
 		Assert.Equal(0, Alpha(left));
 		right.OnPointerExit(null);
-		Assert.False(C.Right || C.Accelerate);
+		Assert.False(Controls.Right || Controls.Accelerate);
 	}
 
 	[Fact]
@@ -211,7 +211,7 @@ public class GameTests : Scene {
 		Assert.Equal(Vector2.zero, rb.velocity);
 		Assert.True(t.ps.activeSelf && !cg.blocksRaycasts);
 		left.OnPointerDown(null); left.OnPointerUp(null);
-		Assert.True(C.Left);
+		Assert.True(Controls.Left);
 		Host.Run(6.9f);
 		Assert.True(!t.FXMaterialise && cg.blocksRaycasts);
 		Hold(left, 0.8f);
@@ -243,15 +243,15 @@ public class GameTests : Scene {
 		title.StartGameCallback();
 		PlayerData.instance.SetReverseControls(true);
 		left.OnPointerEnter(null);
-		Assert.True(C.Right && !C.Left);
+		Assert.True(Controls.Right && !Controls.Left);
 		RenderRigManager.instance.OnUnloadingLevel();
 		Assert.Equal(0, Alpha(left));
 		right.OnPointerDown(null);
-		Assert.True(Alpha(right) == 1 && !C.Left);
+		Assert.True(Alpha(right) == 1 && !Controls.Left);
 		LevelManager.instance.LoadLevel(1);
-		Assert.False(C.Left || C.Right);
+		Assert.False(Controls.Left || Controls.Right);
 		left.OnPointerDown(null);
-		Assert.True(C.Right);
+		Assert.True(Controls.Right);
 	}
 
 	[Fact]
@@ -259,7 +259,7 @@ public class GameTests : Scene {
 		PlayerPrefs.SetFloat("sfxVolume", 0.5f);
 		PlayerPrefs.SetFloat("musicVolume", 0.5f);
 		Game();
-		var bs = new[] { Toggle(BT.SFX), Toggle(BT.Music) };
+		var bs = new[] { Toggle(SoundType.SFX), Toggle(SoundType.Music) };
 		Host.Frame(1 / 60f);
 		foreach (var b in bs) {
 			Assert.False(On(b));
@@ -292,17 +292,17 @@ public class GameTests : Scene {
 		Tutorial();
 		title.StartGameCallback();
 		Host.Run(7);
-		C.Left = C.Right = true;
+		Controls.Left = Controls.Right = true;
 		Host.Run(0.5f);
-		C.Right = false; C.Accelerate = true;
+		Controls.Right = false; Controls.Accelerate = true;
 		Host.Run(0.5f);
 		Assert.Equal(1, ui.turnLeft.progress.fillAmount);
 		Assert.InRange(ui.turnRight.progress.fillAmount, 0.42f, 0.47f);
-		C.Right = true;
+		Controls.Right = true;
 		Host.Run(4.5f);
 		Assert.True(!ui.turnLeft.root.activeSelf && ui.brake.root.activeSelf);
 		Assert.Equal(1, ui.brake.progress.fillAmount);
-		C.Accelerate = false;
+		Controls.Accelerate = false;
 		Host.Run(0.5f);
 		Assert.InRange(ui.brake.progress.fillAmount, 0.55f, 0.7f);
 	}
@@ -310,11 +310,11 @@ public class GameTests : Scene {
 	[Fact]
 	public void ArabicText_CustomAndStrings() {
 		GameManager.isArabic = true;
-		var t = Make<ArabicTextWizard>(w => { w.gameObject.AddComponent<TextMeshProUGUI>(); w.useCustomAlignment = true; w.customAlignment = TA.Center; }).GetComponent<TextMeshProUGUI>();
-		Assert.Equal(TA.Center, t.alignment);
+		var t = Make<ArabicTextWizard>(w => { w.gameObject.AddComponent<TextMeshProUGUI>(); w.useCustomAlignment = true; w.customAlignment = Align.Center; }).GetComponent<TextMeshProUGUI>();
+		Assert.Equal(Align.Center, t.alignment);
 		Assert.True(t.isRightToLeftText);
 		Assert.Equal("ارفع إصبعك للفرملة", GameManager.GetString("Tutorial_Brake", true));
 		GameManager.SetLanguage("en");
-		Assert.Equal(TA.TopLeft, t.alignment);
+		Assert.Equal(Align.TopLeft, t.alignment);
 	}
 }
