@@ -21,9 +21,9 @@ public class ArabicTextWizard : MonoBehaviour {
 
     text = GetComponent<TextMeshProUGUI>();
     origAlignment = text.alignment;
-    // Shifts the enum value by 3 from the original alignment, which relies on the numeric layout
-    // of TextAlignmentOptions.
-    arabicAlignment = origAlignment + 3;
+    // A left alignment (low byte 1 in TextAlignmentOptions' numeric layout) turns into its right
+    // counterpart 3 above it; the other alignments stay as they are.
+    arabicAlignment = ((int) origAlignment & 0xFF) == 1 ? origAlignment + 3 : origAlignment;
 
     RefreshAlignment();
     RefreshRTL();

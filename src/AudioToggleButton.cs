@@ -11,6 +11,10 @@ public class AudioToggleButton : MonoBehaviour {
     toggleButton = GetComponent<ToggleButton>();
   }
 
+  private void OnDestroy() {
+    PlayerData.Event_PlayerData_SettingsChanged -= OnSettingsChanged;
+  }
+
   public void Start() {
     RefreshToggleButton();
   }

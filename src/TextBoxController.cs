@@ -53,6 +53,10 @@ public class TextBoxController : MonoBehaviour {
         GameManager.Event_GameManager_LanguageChanged += RefreshText;
     }
 
+    void OnDestroy() {
+        GameManager.Event_GameManager_LanguageChanged -= RefreshText;
+    }
+
     void OnEnable() {
         StartCoroutine(RebuildLayout());
     }

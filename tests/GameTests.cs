@@ -141,13 +141,19 @@ public class GameTests : Scene {
 		Assert.True(box.gameObject.activeSelf && box.transform.localScale.x < 1);
 		Host.Run(0.2f);
 		Assert.False(box.gameObject.activeSelf);
+		Object.Destroy(box.gameObject);
+		Host.Frame(1 / 60f);
+		GameManager.SetLanguage("ar");
+		Assert.Equal("Fine, I'll leave you alone.", box.textBox.text);
 	}
 
 	[Fact]
 	public void ArabicText() {
 		var t = Make<ArabicTextWizard>(w => w.gameObject.AddComponent<TextMeshProUGUI>().alignment = Align.Left).GetComponent<TextMeshProUGUI>();
+		var c = Make<ArabicTextWizard>(w => w.gameObject.AddComponent<TextMeshProUGUI>().alignment = Align.Center).GetComponent<TextMeshProUGUI>();
 		GameManager.SetLanguage("ar");
 		Assert.Equal(Align.Right, t.alignment);
+		Assert.Equal(Align.Center, c.alignment);
 		Assert.True(t.isRightToLeftText);
 		GameManager.SetLanguage("en");
 		Assert.Equal(Align.Left, t.alignment);
@@ -167,6 +173,11 @@ public class GameTests : Scene {
 		b.Toggle();
 		Assert.True(On(b));
 		Assert.Equal(1, MasterAudio.MasterVolumeLevel);
+		var onGraphic = b.GetComponent<ToggleButton>().onGraphic;
+		Object.Destroy(b.gameObject);
+		Host.Frame(1 / 60f);
+		PlayerData.instance.SetSfxVolume(0);
+		Assert.True(onGraphic.activeSelf);
 	}
 
 	[Fact]
