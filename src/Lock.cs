@@ -53,6 +53,8 @@ public class Lock : MonoBehaviour {
 	}
 
 	void OnDisable() {
+        if (LevelManager.instance)
+            LevelManager.instance.Event_LevelManager_LoadComplete -= SubscribeEvents;
         if (ChallengeManager.instance)
             ChallengeManager.instance.Event_ChallengeManager_PlayerRestarted -= Reset;
 	}

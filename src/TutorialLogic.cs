@@ -33,6 +33,11 @@ public class TutorialLogic : MonoBehaviour {
         LevelManager.instance.Event_LevelManager_LoadComplete += OnLoadComplete;
 	}
 
+    void OnDisable() {
+        if (LevelManager.instance)
+            LevelManager.instance.Event_LevelManager_LoadComplete -= OnLoadComplete;
+    }
+
 	void OnLoadComplete() {
         LevelManager.instance.Event_LevelManager_LoadComplete -= OnLoadComplete;
 
@@ -298,5 +303,6 @@ public class TutorialLogic : MonoBehaviour {
         }
 
         Destroy(FXMaterialise);
+        Destroy(mat);
     }
 }
