@@ -48,7 +48,7 @@ public class AutoHideScrollbar : MonoBehaviour {
   }
 
   private void Update() {
-    visible = (s.size < threshold) ? true : false;
+    visible = s.size < threshold;
   }
 
   private System.Collections.IEnumerator Transition() {

@@ -29,9 +29,9 @@ public class BenchmarkTrail : MonoBehaviour {
 		for (int i = 0; i < steps; i++) {
 			// The radius shrinks in a straight line from startRadius to half of it over the steps,
 			// making a spiral.
-			Vector3 offset = new Vector3(0, (1 - ((float)i / (steps * 2f))) * startRadius, 0);
+			Vector3 offset = new Vector3(0, (1 - i / (steps * 2f)) * startRadius, 0);
 
-			Quaternion rot = Quaternion.Euler(0, 0, (float)(i) * stepRotation);
+			Quaternion rot = Quaternion.Euler(0, 0, i * stepRotation);
 
 			transform.position = startPos + (rot * offset);
 

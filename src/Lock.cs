@@ -130,7 +130,7 @@ public class Lock : MonoBehaviour {
 
 			// Fragments are spread along the line's local x from -0.5 toward 0.5, which this scale
 			// stretches to its full length.
-			t.localPosition = lockLine.transform.TransformPoint(new Vector3(((float)i / (float)fragments) - 0.5f, 0, 0) * 1);
+			t.localPosition = lockLine.transform.TransformPoint(new Vector3((float)i / fragments - 0.5f, 0, 0));
 
 			t.rotation = lockLine.transform.rotation;
 
