@@ -94,10 +94,10 @@ public class WormHole : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With accelerate false both input flags are set; with true both are cleared. Input stays
-	/// ignored in both cases.
+	/// With brake false both input flags are set, so the racer accelerates; with true both are
+	/// cleared. Input stays ignored in both cases.
 	/// </summary>
-	void DisablePlayer(bool accelerate) {
+	void DisablePlayer(bool brake) {
 		Racer racer = GameManager.instance.player.GetComponent<Racer>();
 
 		InputHandler input = racer.GetComponent<InputHandler>();
@@ -105,7 +105,7 @@ public class WormHole : MonoBehaviour {
 		RacingUIController ui = CUL.UI.UINavigationController.Instance.CachedUIViews["RacingUI"].GetComponent<RacingUIController>();
 
 		input.SetIgnoreInput(true);
-		input.SetInputState(!accelerate, !accelerate);
+		input.SetInputState(!brake, !brake);
 
 		ui.SetIgnoreInput(true);
 	}
