@@ -114,7 +114,7 @@ public class TutorialLogic : MonoBehaviour {
 
         bool leftLastFrame = false;
         bool rightLastFrame = false;
-        bool accelLastFrame = false;
+        bool brakeLastFrame = false;
 
         MasterAudio.PlaySoundAndForget(tutorialProgressSound);
 
@@ -186,16 +186,16 @@ public class TutorialLogic : MonoBehaviour {
         MasterAudio.PlaySoundAndForget(tutorialProgressSound);
 
         // Braking here means letting go of accelerate, held for 1.35 seconds in total.
-        // accelLastFrame only marks the frame the brake began.
+        // brakeLastFrame only marks the frame the brake began.
         while (brakeTimer >= 0) { //left accel
             if (!controls.Accelerate) {
-                if (!accelLastFrame) {
+                if (!brakeLastFrame) {
                     MasterAudio.PlaySoundAndForget(tutorialPressSound);
                 }
 
                 brakeTimer -= Time.deltaTime;
                 c.Tutorial_BrakeHighlight(true);
-                accelLastFrame = true;
+                brakeLastFrame = true;
 
                 c.Tutorial_SetProgressBrake(brakeTimer / totalBrakeTime);
 
@@ -203,7 +203,7 @@ public class TutorialLogic : MonoBehaviour {
             }
             else {
                 c.Tutorial_BrakeHighlight(false);
-                accelLastFrame = false;
+                brakeLastFrame = false;
             }
 
             yield return null;
